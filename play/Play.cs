@@ -105,13 +105,14 @@ public static class Play
     static GameObject Background(string name)
     {
         var background = New(name, "BG");
-        foreach (var (piece, speed) in new[] { ("hills", -1f), ("clouds", -0.4f) })
+        foreach (var (piece, speed) in new[] { ("hills", -1f), ("clouds", -0.8f) })
         {
             var pieces = Enumerable.Range(0, 3).Select(_ => New(piece).AddComponent<RolloverBG>()).ToArray();
             foreach (var p in pieces)
             {
                 p.speed = new Vector3(speed, 0, 0);
-                p.spawnP = new Vector3(6.4f, 0, 0);
+                p.rerollP = new Vector3(-3.2f, 0, 0);
+                p.spawnP = new Vector3(3.2f, 0, 0);
                 p.destroyP = new Vector3(-6.4f, 0, 0);
                 p.moveitself = piece == "clouds";
                 p.pf = pieces[(Array.IndexOf(pieces, p) + 1) % 2].gameObject;
@@ -163,7 +164,7 @@ public static class Play
         return (done ? "" : "no such command or button on screen: " + line + "\n") + Status();
     }
 
-    static GameObject OnScreen(string name) => Engine.Roots().FirstOrDefault(g => g.name == name);
+    public static GameObject OnScreen(string name) => Engine.Roots().FirstOrDefault(g => g.name == name);
 
     static bool Hold(bool touch, float seconds)
     {
