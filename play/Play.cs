@@ -147,8 +147,8 @@ public static class Play
         var panel = Engine.Roots().LastOrDefault(g => new[] { "UI_shop", "UI_dshop", "UI_noad", "UI_tutor" }.Contains(g.name));
         bool done = words[0] switch
         {
-            "wait" => Hold(false, number),
-            "hold" => Hold(true, number),
+            "wait" => Pass(false, number),
+            "hold" => Pass(true, number),
             "play" => Press(menu, () => { Game.Startgame(); Object.Destroy(menu); }),
             "restart" => Press(gameover, () => { Game.CreateBlackScreen(); Game.restart(); Object.Destroy(gameover); }),
             "shop" => Press(menu, Game.Createshop),
@@ -166,7 +166,7 @@ public static class Play
 
     public static GameObject OnScreen(string name) => Engine.Roots().FirstOrDefault(g => g.name == name);
 
-    static bool Hold(bool touch, float seconds)
+    static bool Pass(bool touch, float seconds)
     {
         if (seconds < 0) return false;
         Engine.Touch(touch);

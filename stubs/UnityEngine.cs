@@ -231,10 +231,12 @@ namespace UnityEngine
         static void Save() => File.WriteAllLines(FileName, Values.Select(p => p.Key + "=" + p.Value));
     }
 
+    /// <summary>
+    /// No animation clips here: a trigger changes nothing that the scripts read.
+    /// </summary>
     public class Animator : Behaviour
     {
-        public string lastTrigger;
-        public void SetTrigger(string name) => lastTrigger = name;
+        public void SetTrigger(string name) { }
     }
 
     public class AudioSource : Behaviour
