@@ -108,14 +108,15 @@ public static class Play
         foreach (var (piece, speed) in new[] { ("hills", -1f), ("clouds", -0.8f) })
         {
             var pieces = Enumerable.Range(0, 3).Select(_ => New(piece).AddComponent<RolloverBG>()).ToArray();
-            foreach (var p in pieces)
+            for (int i = 0; i < pieces.Length; i++)
             {
+                var p = pieces[i];
                 p.speed = new Vector3(speed, 0, 0);
                 p.rerollP = new Vector3(-3.2f, 0, 0);
                 p.spawnP = new Vector3(3.2f, 0, 0);
                 p.destroyP = new Vector3(-6.4f, 0, 0);
                 p.moveitself = piece == "clouds";
-                p.pf = pieces[(Array.IndexOf(pieces, p) + 1) % 2].gameObject;
+                p.pf = pieces[(i + 1) % 2].gameObject;
             }
             pieces[2].transform.parent = background.transform;
         }

@@ -308,7 +308,7 @@ namespace UnityEngine
             foreach (var behaviour in Running(true)) Call(behaviour, "Update");
             foreach (var entry in routines.ToList())
                 if (entry.due <= Now + 1e-6 && routines.Remove(entry)) Begin(entry.owner, entry.routine);
-            foreach (var gameObject in doomed.ToList())
+            foreach (var gameObject in doomed)
             {
                 gameObject.transform.Attach(null);
                 foreach (var gone in gameObject.Hierarchy())
