@@ -190,7 +190,7 @@ public class Gamecontrol : MonoBehaviour
                 }
                 else if(randomnum > 80)
                 {
-                    MobileNativeRateUs ratePopUp = new MobileNativeRateUs("Like Slide Hero?", "Please rate tosupport future updates!");
+                    new MobileNativeRateUs("Like Slide Hero?", "Please rate tosupport future updates!");
                 }
             }
         }
@@ -351,7 +351,7 @@ public class Gamecontrol : MonoBehaviour
         // Chance of a stone grows 10% per point, so from 10 points on one always appears.
         if (random < 10 * Score)
         {
-            GameObject Stone_prefab = Instantiate(Stone, Floor_prefab[Floor_prefab.Count - 1].transform.position + new Vector3(-0.15f, 0.25f, 0), Quaternion.identity) as GameObject;
+            Instantiate(Stone, Floor_prefab[Floor_prefab.Count - 1].transform.position + new Vector3(-0.15f, 0.25f, 0), Quaternion.identity);
         }
     }
 
