@@ -15,9 +15,8 @@ public class SnowingBG : MonoBehaviour
     {
         // Gives a uniform scale from minsize to 1, with z left at 1. For example, minsize 0.4
         // makes flakes 0.4 to 1 times full size.
-        float P = Random.Range(minsize, 1f);
-        Vector3 scaler = new Vector3(P, P, 1);
-        gameObject.transform.localScale = scaler;
+        float size = Random.Range(minsize, 1f);
+        gameObject.transform.localScale = new Vector3(size, size, 1);
     }
 
     // Update is called once per frame
