@@ -48,7 +48,7 @@ public class Shopping : MonoBehaviour
     }
     
     public void setplayer(){
-        Gamecontrol Gamecontrols = GameObject.FindWithTag("Gamecontrol").GetComponent<Gamecontrol>();
+        Gamecontrol Gamecontrol_script = GameObject.FindWithTag("Gamecontrol").GetComponent<Gamecontrol>();
         GameObject[] buttons = GameObject.FindGameObjectsWithTag("playerbutton");
         // All player buttons are enabled first and this one is disabled after. That order leaves
         // only the chosen player's button non-interactable.
@@ -57,6 +57,6 @@ public class Shopping : MonoBehaviour
         }
         this.Button_switch.interactable = false;
         PlayerPrefs.SetInt("Player", ProductCode);
-        Gamecontrols.Switchplayer();
+        Gamecontrol_script.Switchplayer();
     }
 }
